@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Name and value pair for one event parameter.
+/// </summary>
+public struct FlurryParameter
+{
+    public string name;
+    public string value;
+}

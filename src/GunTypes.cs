@@ -1,0 +1,9 @@
+/// <summary>
+/// Gun weight classes.
+/// </summary>
+public enum GunTypes
+{
+	Light,
+	Middle,
+	Heavy,
+}

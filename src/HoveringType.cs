@@ -1,0 +1,10 @@
+/// <summary>
+/// How a hovering object moves.
+/// </summary>
+public enum HoveringType
+{
+	Static,
+	Vertical,
+	Horizontal,
+	Central,
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback used on Android, taking no arguments.
+/// </summary>
+public delegate void KWImagePickerCallbackAndroid();

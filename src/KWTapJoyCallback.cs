@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives a coin amount.
+/// </summary>
+public delegate void KWTapJoyCallback(int coins);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives product data after a product request.
+/// </summary>
+public delegate void ProductRequestCallback(KWAppleIAPProductData productData);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives a payment transaction after a purchase.
+/// </summary>
+public delegate void PurchaseProductCallback(KWAppleIAPPaymentTransaction paymentTransaction);
