@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class Enemy : MonoBehaviour {
 	
-	public EnemyType enemyType = EnemyType.DIVER;
-	public EnemyMode enemymode = EnemyMode.What;
+	public EnemyType enemyType = EnemyType.BF109;
+	public EnemyMode enemymode = EnemyMode.Normal;
 
 	public GameObject[] plane;
 	public Pieces[] piece;

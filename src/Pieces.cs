@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum PieceFlyOffType
-{
-    AwayFromCenter,
-    Random,
-}
-
 public class Pieces : MonoBehaviour {
 
     public PieceFlyOffType flyOffType;

@@ -7,7 +7,7 @@ public class UmengOldUser : MonoBehaviour {
 		config=Config.GetInstance ();
 	}
 	void Start () {
-		if(config.isOldUser){
+		if(config.configFileAlreadyExist){
 			Invoke ("SendOldUser",0.2f);
 		}
 	}
