@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const string Loading = "Loading";
 
@@ -14,6 +14,9 @@ public static class Scenes
 	{
 		Runtime.RegisterScene(Loading, BuildLoading);
 		Runtime.RegisterScene("Start", BuildStart);
+		Runtime.RegisterScene("WarRoom", BuildWarRoom);
+		Runtime.RegisterScene("Play", BuildPlay);
+		Runtime.RegisterScene("FontTool", BuildFontTool);
 	}
 
 	static void BuildLoading()

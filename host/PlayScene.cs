@@ -1,0 +1,9 @@
+// The "Play" scene.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void BuildPlay()
+	{
+	}
+}
