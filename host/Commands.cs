@@ -86,19 +86,22 @@ public static class Commands
 	{
 		List<Drawn> list = new List<Drawn>();
 		Drawn last = null;
+		Rect glyph = new Rect();
 		foreach (GUIRecord.Draw d in GUIRecord.Draws)
 		{
 			KWFont font;
 			char c = d.texture != null && Scenes.Fonts.TryGetValue(d.texture, out font) ? Glyph(font, d.texCoords) : '\0';
 			if (c != '\0' && last != null && last.texture == d.texture && last.text != null)
 			{
-				if (d.rect.y > last.rect.yMax - 1) last.text += "\n";
-				else if (d.rect.x > last.rect.xMax + 1) last.text += " ";
+				if (d.rect.y > glyph.yMax - 1) last.text += "\n";
+				else if (d.rect.x > glyph.xMax + 1) last.text += " ";
 				last.text += c;
+				glyph = d.rect;
 				last.rect = Rect.MinMaxRect(Mathf.Min(last.rect.xMin, d.rect.xMin), Mathf.Min(last.rect.yMin, d.rect.yMin), Mathf.Max(last.rect.xMax, d.rect.xMax), Mathf.Max(last.rect.yMax, d.rect.yMax));
 				continue;
 			}
 			last = new Drawn { texture = d.texture, text = c != '\0' ? c.ToString() : d.text, rect = d.rect, alpha = d.alpha, rotation = d.rotation };
+			glyph = d.rect;
 			list.Add(last);
 		}
 		return list;
