@@ -91,10 +91,13 @@ public static class Commands
 		{
 			KWFont font;
 			char c = d.texture != null && Scenes.Fonts.TryGetValue(d.texture, out font) ? Glyph(font, d.texCoords) : '\0';
-			if (c != '\0' && last != null && last.texture == d.texture && last.text != null)
+			// A glyph continues the text when it follows on the same line (a gap under a line's
+			// height is a space) or starts the next line further left; anything else is a new label.
+			bool sameLine = Mathf.Abs(d.rect.y - glyph.y) < 1 && d.rect.x > glyph.xMax - 1 && d.rect.x - glyph.xMax < glyph.height;
+			bool nextLine = Mathf.Abs(d.rect.y - glyph.yMax) < 1 && d.rect.x < glyph.x;
+			if (c != '\0' && last != null && last.texture == d.texture && last.text != null && (sameLine || nextLine))
 			{
-				if (d.rect.y > glyph.yMax - 1) last.text += "\n";
-				else if (d.rect.x > glyph.xMax + 1) last.text += " ";
+				last.text += nextLine ? "\n" : d.rect.x > glyph.xMax + 1 ? " " : "";
 				last.text += c;
 				glyph = d.rect;
 				last.rect = Rect.MinMaxRect(Mathf.Min(last.rect.xMin, d.rect.xMin), Mathf.Min(last.rect.yMin, d.rect.yMin), Mathf.Max(last.rect.xMax, d.rect.xMax), Mathf.Max(last.rect.yMax, d.rect.yMax));
