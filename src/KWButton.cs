@@ -4,7 +4,7 @@ using UnityEngine;
 /// A push button. It shows the pressed image while a touch that began on it is on it, and calls
 /// action when that touch ends on it. Disabled, it shows the disabled image (or the normal one) and
 /// takes no touch. The touch area is the rect of the first image given, or, when a touch size is
-/// given, that size centred on the anchor.
+/// given, that size centred on that rect's centre (the image with a margin around it).
 /// </summary>
 public class KWButton : KWWidget
 {
@@ -55,7 +55,8 @@ public class KWButton : KWWidget
 		Vector2 p = ScreenToLocal(screenPoint);
 		if(hasTouchSize)
 		{
-			return new Rect(-touchSize.x / 2, -touchSize.y / 2, touchSize.x, touchSize.y).Contains(p);
+			Vector2 c = LocalRect().center;
+			return new Rect(c.x - touchSize.x / 2, c.y - touchSize.y / 2, touchSize.x, touchSize.y).Contains(p);
 		}
 		return LocalRect().Contains(p);
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// An on/off switch: a tap flips isChecked and calls action. The touch area is the given size
-/// centred on the anchor.
+/// centred on the image (drawn or not).
 /// </summary>
 public class KWCheckbox : KWButton
 {
