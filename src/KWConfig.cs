@@ -129,10 +129,12 @@ public class KWConfig {
 					version = reader.ReadByte();   //读版本	
 				}
 				else {
+					reader.Close();
 					return nGroupID;
 				}
 				
 				if(version != KWConfig.curConfigVersion) {
+					reader.Close();
 					return nGroupID;
 				}
 			
@@ -149,6 +151,7 @@ public class KWConfig {
 				
 				MemoryStream md5Data = KWConfig.DESDecrypt(encryptData, byteEncyptData);
 				if ( md5Data == null ) {
+					reader.Close();
 					return	nGroupID;
 				}
 				md5Data.Seek(0, SeekOrigin.Begin);
