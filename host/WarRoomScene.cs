@@ -1,7 +1,9 @@
 // The "WarRoom" scene: the WarRoom script with its wall of six faces, 60 degrees apart about the
 // wall's up axis (face 1 in front at rotation 0, as WarRoom expects). Each face has its own
 // renderer and material and holds the cover, the title and description shadows, the completed
-// mark and the title and description text meshes. Then the six sounds and the two font textures.
+// mark and the title and description text meshes. The covers start hidden (the script shows them
+// on locked faces); the shadows and marks start shown, as Start hides them for good in endless mode.
+// Then the six sounds and the two font textures.
 using UnityEngine;
 
 public static partial class Scenes
@@ -23,6 +25,7 @@ public static partial class Scenes
 			face.AddComponent<MeshRenderer>().sharedMaterial = new Material(faceShader) { name = "Side" + i };
 			warRoom.side[i] = face;
 			warRoom.sideCover[i] = Child(face, "Cover");
+			warRoom.sideCover[i].SetActive(false);
 			warRoom.sideTitleShadow[i] = Child(face, "TitleShadow");
 			warRoom.sideDescriptionShadow[i] = Child(face, "DescriptionShadow");
 			warRoom.sideCompleted[i] = Child(face, "Completed");
