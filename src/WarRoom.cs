@@ -3471,7 +3471,7 @@ public class WarRoom : MonoBehaviour
 				}
 			}
 			
-			if(config.missionCompleted[curSelect] == 1)
+			if(config.missionCompleted[GetMissionFromSelect(curSelect)] == 1)
 			{
 				sideCompleted[curSide].active = true;
 			}
@@ -3520,7 +3520,7 @@ public class WarRoom : MonoBehaviour
 				}
 			}
 			
-			if(config.missionCompleted[tempSelect] == 1)
+			if(config.missionCompleted[GetMissionFromSelect(tempSelect)] == 1)
 			{
 				sideCompleted[tempSide].active = true;
 			}
@@ -3568,7 +3568,7 @@ public class WarRoom : MonoBehaviour
 				}
 			}
 			
-			if(config.missionCompleted[tempSelect] == 1)
+			if(config.missionCompleted[GetMissionFromSelect(tempSelect)] == 1)
 			{
 				sideCompleted[tempSide].active = true;
 			}
