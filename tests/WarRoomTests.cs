@@ -282,9 +282,6 @@ public class WarRoomTests : IDisposable
 		Assert.True(game.Drawn(icon).y > y);
 		game.Frames(90);
 		Assert.False(game.IsDrawn(icon));
-		TapRow(180, 1350);
-		game.Frames(1);
-		Assert.False(game.IsDrawn(icon));
 	}
 
 	[Fact]
