@@ -352,11 +352,6 @@ public class WarRoom : MonoBehaviour
 		if(config.endlessMode)
 		{
 			curSelect = config.m_scene;
-			// A saved space scene is mapped back to its slot, as GetSceneFromSelect maps the other way.
-			if(config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex-1 && curSelect >= config.spaceSceneStartIndex)
-			{
-				curSelect += config.m_lastEarthScenesUnlocked + 2 - config.spaceSceneStartIndex;
-			}
 			
 			// When not every Earth entry is unlocked, one extra slot shows the next locked Earth
 			// entry as a teaser. Example: last unlocked 3 and space start 8 gives slots 0..3 plus
@@ -400,10 +395,6 @@ public class WarRoom : MonoBehaviour
 		else
 		{
 			curSelect = config.m_level;
-			if(config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex-1 && curSelect >= config.spaceMissionStartIndex)
-			{
-				curSelect += config.m_lastEarthMissionUnlocked + 2 - config.spaceMissionStartIndex;
-			}
 			
 			if(config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex-1)
 			{

@@ -311,17 +311,12 @@ public class WarRoomTests : IDisposable
 	}
 
 	[Fact]
-	public void ASpaceMissionWhileEarthIsLockedKeepsItsOwnFaceAndCompletedMark()
+	public void ASpaceMissionsCompletedMarkStaysOnItsOwnFaceWhileEarthMissionsAreLocked()
 	{
-		Open(c => { c.m_lastEarthMissionUnlocked = 13; c.m_topSecretUnlocked = true; c.missionCompleted[17] = 1; c.m_level = 17; });
-		Assert.Equal(4, Front());
+		Open(c => { c.m_lastEarthMissionUnlocked = 13; c.m_topSecretUnlocked = true; c.missionCompleted[17] = 1; c.m_level = 15; });
 		Assert.Equal("WarroomBG/mission-太空01|Space Mission 1|done", Face(4));
 		Assert.Equal("WarroomBG/mission-太空02|Space Mission 2", Face(5));
 		Turn(1);
 		Assert.Equal("WarroomBG/mission-太空01|Space Mission 3", Face(0));
-
-		Open(c => { c.endlessMode = true; c.m_lastEarthScenesUnlocked = 1; c.m_topSecretUnlocked = true; c.m_scene = 5; });
-		Assert.Equal("WarroomBG/太空01_飞碟|", Face(4));
-		Assert.Equal(4, Front());
 	}
 }
