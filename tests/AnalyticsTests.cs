@@ -73,11 +73,14 @@ public class AnalyticsTests
 	}
 
 	[Fact]
-	public void MenuShowsTheChartboostInterstitial()
+	public void MenuAndWarRoomShowTheChartboostInterstitial()
 	{
-		GameRun game = new GameRun("Start");
-		game.Frames(1);
-		Assert.True(game.Printed("[android] chartBooostShowInterstitial()"));
+		foreach (string scene in new[] { "Start", "WarRoom" })
+		{
+			GameRun game = new GameRun(scene);
+			game.Frames(1);
+			Assert.True(game.Printed("[android] chartBooostShowInterstitial()"));
+		}
 	}
 
 	[Fact]
@@ -99,5 +102,19 @@ public class AnalyticsTests
 		MySocial.GetInstance().ReportAchievementCompleted(MyAchievement.RankUp2);
 		Assert.Equal(1, Config.GetInstance().m_achievementAchieved[(int)MyAchievement.RankUp2]);
 		Assert.Equal(new[] { "[social] Authenticate()" }, game.Output.FindAll(l => l.StartsWith("[social]")));
+	}
+
+	[Fact]
+	public void WarRoomSignsInAndItsButtonsOpenTheGameCenterViews()
+	{
+		GameRun game = new GameRun("WarRoom");
+		Config.GetInstance().showEquipPanelAtStart = false;
+		game.Frames(40);
+		Assert.True(game.Printed("[social] Authenticate()"));
+		// Both buttons draw only while pressed, over the frame 排行成就-1 (at 0.8 scale).
+		Commands.Tap(90, 58);
+		Assert.True(game.Printed("[social] ShowAchievementsUI()"));
+		Commands.Tap(186, 58);
+		Assert.True(game.Printed("[social] ShowLeaderboardUI()"));
 	}
 }

@@ -42,4 +42,22 @@ public class FreeCoinsTests
 			Assert.True(game.Printed("[tapjoy] Show" + ad + "()"));
 		}
 	}
+
+	[Fact]
+	public void WarRoomCreditsFreeCoinsAndItsStoreOpensTheOffers()
+	{
+		GameRun game = new GameRun("WarRoom");
+		Config config = Config.GetInstance();
+		config.m_coins_tapjoy = 40;
+		game.Frames(40);
+		Assert.Contains(Commands.Drawing(), d => d.text == "got 40 free coins");
+		Assert.Equal(40, config.m_coins);
+		Assert.Equal(0, config.m_coins_tapjoy);
+		game.TapOn("Image960/MessageBox/OK-1");
+		Assert.DoesNotContain(Commands.Drawing(), d => d.text == "got 40 free coins");
+
+		game.TapOn("Image960/Equip/store-1");
+		game.TapOn("Image960/Equip/free coins-1");
+		Assert.True(game.Printed("[tapjoy] ShowOffers()"));
+	}
 }
