@@ -1,5 +1,3 @@
-using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 
 public class FreeCoinsTests
