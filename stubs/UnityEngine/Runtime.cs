@@ -294,8 +294,6 @@ namespace UnityEngine.StandIn
 		{
 			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Exists(e => e.owner == owner && e.method == method); }
 
 		static void RunInvokes()
 		{
