@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components: Renderer/MeshRenderer (per-renderer material instances as
-// in Unity), Collider, Rigidbody (integrated by the frame loop through StepPhysics), AudioSource and
-// AudioClip (silent; playing until stopped), ParticleSystem (counts emitted particles), Animation
+// in Unity), Collider, Rigidbody (integrated by the frame loop through StepPhysics), AudioSource
+// (silent; playing until stopped), ParticleSystem (counts emitted particles), Animation
 // (a clip plays for a fixed half second), Light, Camera (Camera.main, perspective projection,
 // Render recorded in GraphicsLog), TextMesh, and the script attributes the game uses.
 using System;
@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material[] m_materials = new Material[0];
-		public bool enabled { get; set; } = true;
 
 		public Material sharedMaterial
 		{
@@ -33,11 +32,6 @@ namespace UnityEngine
 				m_materials = a;
 			}
 		}
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_materials.Clone(); }
-			set { m_materials = value == null ? new Material[0] : (Material[])value.Clone(); }
-		}
 
 		/// <summary>As in Unity, reading material gives this renderer its own copy of the shared
 		/// material the first time ("Name (Instance)"); later reads give the same copy.</summary>
@@ -45,11 +39,6 @@ namespace UnityEngine
 		{
 			get { InstantiateMaterials(1); return sharedMaterial; }
 			set { sharedMaterial = value; }
-		}
-		public Material[] materials
-		{
-			get { InstantiateMaterials(m_materials.Length); return sharedMaterials; }
-			set { sharedMaterials = value; }
 		}
 
 		void InstantiateMaterials(int count)
@@ -71,7 +60,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 
 	/// <summary>A point mass moved by the frame loop: forces added between steps are applied at the
@@ -104,7 +92,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: m_deltaV += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
@@ -116,7 +103,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: m_deltaW += torque; break;
 			}
 		}
-		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
 
 		/// <summary>One physics step of dt seconds; the frame loop calls it for every active rigidbody
 		/// after FixedUpdate. A kinematic body drops its forces and does not move.</summary>
@@ -143,29 +129,11 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class AudioClip : Object
-	{
-		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
-		AudioClip() { }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
-		}
-	}
-
 	/// <summary>Silent: Play starts it and it plays until Stop (a clip's length is not timed). A
 	/// disabled or inactive source does not play, as in Unity.</summary>
 	public class AudioSource : Behaviour
 	{
 		bool m_playing;
-		public AudioClip clip { get; set; }
-		public bool loop { get; set; }
-		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
-		public bool mute { get; set; }
 		/// <summary>Stand-in extra: how many times Play started this source.</summary>
 		public int playCount { get; private set; }
 
@@ -188,16 +156,11 @@ namespace UnityEngine
 		public void Stop() { m_playing = false; }
 	}
 
-	/// <summary>Emit adds particles to particleCount; they do not expire until Clear.</summary>
+	/// <summary>Emit adds particles to particleCount; they do not expire.</summary>
 	public class ParticleSystem : Component
 	{
 		public int particleCount { get; private set; }
-		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Emit(int count) { if (count > 0) particleCount += count; }
-		public void Play(bool withChildren = true) { isPlaying = true; }
-		public void Stop(bool withChildren = true) { isPlaying = false; }
-		public void Clear(bool withChildren = true) { particleCount = 0; }
 	}
 
 	/// <summary>Legacy animation: a clip started by Play plays for ClipLength seconds of Time.time.</summary>
@@ -209,15 +172,12 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_clip != null && Time.time < m_endTime; } }
 		public bool IsPlaying(string name) { return isPlaying && m_clip == name; }
-		public bool Play() { return Play("default"); }
 		public bool Play(string animation)
 		{
 			m_clip = animation;
 			m_endTime = Time.time + ClipLength;
 			return true;
 		}
-		public void Stop() { m_clip = null; }
-		public void Stop(string name) { if (m_clip == name) m_clip = null; }
 	}
 
 	public class Light : Behaviour
@@ -233,9 +193,6 @@ namespace UnityEngine
 	{
 		float? m_aspect;
 		public float fieldOfView { get; set; } = 60;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000;
-		public float depth { get; set; }
 		public RenderTexture targetTexture { get; set; }
 		/// <summary>Stand-in extra: how many times Render was called.</summary>
 		public int renderCount { get; private set; }
@@ -261,7 +218,6 @@ namespace UnityEngine
 			get { return m_aspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1); }
 			set { m_aspect = value; }
 		}
-		public void ResetAspect() { m_aspect = null; }
 
 		public void Render()
 		{
@@ -277,20 +233,10 @@ namespace UnityEngine
 			float halfHeight = p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(0.5f + 0.5f * p.x / (halfHeight * aspect), 0.5f + 0.5f * p.y / halfHeight, p.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
 	}
 
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Color color { get; set; } = Color.white;
-		public Font font { get; set; }
-		public int fontSize { get; set; }
-		public float characterSize { get; set; } = 1;
-		public TextAlignment alignment { get; set; }
 	}
 }
