@@ -74,17 +74,6 @@ namespace UnityEngine
 			int i = Index(x, y);
 			return new Color(m_pixels[i] / 255f, m_pixels[i + 1] / 255f, m_pixels[i + 2] / 255f, m_pixels[i + 3] / 255f);
 		}
-		public Color[] GetPixels()
-		{
-			Color[] c = new Color[m_width * m_height];
-			for (int y = 0; y < m_height; y++) for (int x = 0; x < m_width; x++) c[y * m_width + x] = GetPixel(x, y);
-			return c;
-		}
-		public void SetPixels(Color[] colors)
-		{
-			if (colors == null || colors.Length != m_width * m_height) throw new ArgumentException("Array size must be width*height");
-			for (int y = 0; y < m_height; y++) for (int x = 0; x < m_width; x++) SetPixel(x, y, colors[y * m_width + x]);
-		}
 
 		/// <summary>Uploads to the GPU in Unity; the stand-in has none, so only the count is kept.</summary>
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { applyCount++; }
@@ -287,10 +276,6 @@ namespace UnityEngine
 			this.format = format;
 		}
 
-		public bool Create() { m_created = true; return true; }
-		public void Release() { m_created = false; }
-		public bool IsCreated() { return m_created; }
-
 		/// <summary>A fresh texture named "TempBuffer N"; live until ReleaseTemporary.</summary>
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
 		{
@@ -319,7 +304,6 @@ namespace UnityEngine
 			if (!ReferenceEquals(mat, null)) mat.mainTexture = source;
 			Record(source, dest, mat, pass);
 		}
-		public static void Blit(Texture source, Material mat, int pass = -1) { Blit(source, null, mat, pass); }
 
 		static void Record(Texture source, RenderTexture dest, Material mat, int pass)
 		{
@@ -362,8 +346,6 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetFloat(string propertyName, float value) { m_floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; return m_floats.TryGetValue(propertyName, out v) ? v : 0; }
@@ -375,13 +357,6 @@ namespace UnityEngine
 		public Texture GetTexture(string propertyName) { Texture v; return m_textures.TryGetValue(propertyName, out v) ? v : null; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_offsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
-		public void SetTextureScale(string propertyName, Vector2 scale) { m_scales[propertyName] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
-		public bool HasProperty(string propertyName)
-		{
-			return m_floats.ContainsKey(propertyName) || m_vectors.ContainsKey(propertyName)
-				|| m_textures.ContainsKey(propertyName) || m_offsets.ContainsKey(propertyName) || m_scales.ContainsKey(propertyName);
-		}
 	}
 
 	public sealed class Shader : Object
@@ -403,7 +378,6 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
 	}
 
@@ -411,11 +385,7 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly string[] s_layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", null, null, null, "Enemy" };
-		public int value { get; set; }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(s_layers, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_layers.Length ? s_layers[layer] ?? "" : ""; }
 	}
 }
 
@@ -437,7 +407,6 @@ namespace UnityEngine.StandIn
 			public string Shader;
 			/// <summary>-1 means all passes (Unity's default).</summary>
 			public int Pass;
-			public override string ToString() { return "Blit " + Source + " -> " + Dest + (Shader != null ? " [" + Shader + " pass " + Pass + "]" : ""); }
 		}
 
 		public static readonly List<BlitRecord> Blits = new List<BlitRecord>();
