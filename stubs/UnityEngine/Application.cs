@@ -14,12 +14,9 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Runtime.DataPath; } }
 		public static string temporaryCachePath { get { return Runtime.DataPath; } }
 		public static int targetFrameRate { get; set; }
-		public static string loadedLevelName { get { return Runtime.CurrentScene; } }
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; } }
 
 		/// <summary>The scene switches at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Runtime.RequestLoad(name); }
-		public static void LoadLevel(int index) { Runtime.RequestLoad(Runtime.SceneName(index)); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Runtime.RequestLoad(name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return Runtime.RequestLoad(Runtime.SceneName(index)); }
 
@@ -71,7 +68,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Runtime.Log("log", message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Runtime.Log("warning", message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Runtime.Log("error", message == null ? "Null" : message.ToString()); }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		/// <summary>"Mouse X"/"Mouse Y": the mouse movement of this frame, 0.1 per pixel as Unity's
 		/// default axis sensitivity.</summary>
