@@ -8,7 +8,6 @@ using UnityEngine.StandIn;
 namespace UnityEngine
 {
 	public enum TextAlignment { Left, Center, Right }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public static class GUI
 	{
@@ -16,10 +15,8 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void DrawTexture(Rect position, Texture image) { Record(position, image, new Rect(0, 0, 1, 1), null); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { Record(position, image, texCoords, null); }
 		public static void Label(Rect position, string text, GUIStyle style) { Record(position, null, new Rect(0, 0, 1, 1), text); }
-		public static void Label(Rect position, string text) { Record(position, null, new Rect(0, 0, 1, 1), text); }
 
 		static void Record(Rect position, Texture image, Rect texCoords, string text)
 		{
