@@ -42,19 +42,9 @@ namespace UnityEngine
 			Invoke(methodName, false, typeof(void), args);
 		}
 
-		public ReturnType Call<ReturnType>(string methodName, params object[] args)
-		{
-			return (ReturnType)Invoke(methodName, false, typeof(ReturnType), args);
-		}
-
 		public void CallStatic(string methodName, params object[] args)
 		{
 			Invoke(methodName, true, typeof(void), args);
-		}
-
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			return (ReturnType)Invoke(methodName, true, typeof(ReturnType), args);
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
