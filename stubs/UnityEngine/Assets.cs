@@ -265,7 +265,6 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public override int width { get { return m_width; } set { m_width = value; } }
 		public override int height { get { return m_height; } set { m_height = value; } }
-		bool m_created;
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
@@ -281,15 +280,13 @@ namespace UnityEngine
 		{
 			RenderTexture rt = new RenderTexture(width, height, depthBuffer, format);
 			rt.name = "TempBuffer " + (++s_tempCounter);
-			rt.m_created = true;
 			s_liveTemporaries.Add(rt);
 			return rt;
 		}
 		public static void ReleaseTemporary(RenderTexture temp)
 		{
 			if (ReferenceEquals(temp, null)) return;
-			if (s_liveTemporaries.Remove(temp)) temp.m_created = false;
-			else Runtime.Log("graphics", "ReleaseTemporary of a texture that is not a live temporary: " + temp.name);
+			if (!s_liveTemporaries.Remove(temp)) Runtime.Log("graphics", "ReleaseTemporary of a texture that is not a live temporary: " + temp.name);
 		}
 
 		internal static void ResetTemporaries() { s_liveTemporaries.Clear(); s_tempCounter = 0; }
@@ -326,7 +323,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Vector4> m_vectors = new Dictionary<string, Vector4>();
 		readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
 		/// <summary>The renderer this material is the per-renderer instance of (Renderer.material).</summary>
 		internal Renderer instanceOwner;
 
@@ -341,7 +337,6 @@ namespace UnityEngine
 			foreach (var p in source.m_vectors) m_vectors[p.Key] = p.Value;
 			foreach (var p in source.m_textures) m_textures[p.Key] = p.Value;
 			foreach (var p in source.m_offsets) m_offsets[p.Key] = p.Value;
-			foreach (var p in source.m_scales) m_scales[p.Key] = p.Value;
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }

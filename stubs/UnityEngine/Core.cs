@@ -56,7 +56,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool dontDestroy;
 		bool m_activeSelf = true;
 		public Transform transform { get; private set; }
 		public int layer { get; set; }

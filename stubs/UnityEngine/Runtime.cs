@@ -330,7 +330,7 @@ namespace UnityEngine.StandIn
 			pendingScene = null;
 			pendingLoad = null;
 			foreach (GameObject go in Objects())
-				if (go.transform.parent == null && !go.dontDestroy && (go.hideFlags & HideFlags.DontSave) == 0) DestroyNow(go);
+				if (go.transform.parent == null && (go.hideFlags & HideFlags.DontSave) == 0) DestroyNow(go);
 			CurrentScene = name;
 			Action build;
 			if (sceneBuilders.TryGetValue(name, out build))
