@@ -34,7 +34,6 @@ namespace UnityEngine
 	{
 		byte[] m_pixels;
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get; private set; }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -43,9 +42,7 @@ namespace UnityEngine
 			m_width = width;
 			m_height = height;
 			this.format = format;
-			mipmapCount = mipmap ? MipCount(width, height) : 1;
 		}
-		static int MipCount(int w, int h) { int n = 1; while (w > 1 || h > 1) { w = Math.Max(1, w / 2); h = Math.Max(1, h / 2); n++; } return n; }
 
 		bool Opaque { get { return format == TextureFormat.RGB24 || format == TextureFormat.RGB565 || format == TextureFormat.DXT1; } }
 		static byte ToByte(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
@@ -75,10 +72,8 @@ namespace UnityEngine
 			return new Color(m_pixels[i] / 255f, m_pixels[i + 1] / 255f, m_pixels[i + 2] / 255f, m_pixels[i + 3] / 255f);
 		}
 
-		/// <summary>Uploads to the GPU in Unity; the stand-in has none, so only the count is kept.</summary>
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { applyCount++; }
-		/// <summary>Stand-in extra: how many times Apply was called.</summary>
-		public int applyCount { get; private set; }
+		/// <summary>Uploads to the GPU in Unity; the stand-in has none, so it does nothing.</summary>
+		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
 		public bool Resize(int width, int height)
 		{
@@ -261,8 +256,6 @@ namespace UnityEngine
 		static int s_tempCounter;
 		internal static readonly HashSet<RenderTexture> s_liveTemporaries = new HashSet<RenderTexture>();
 
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
 		public override int width { get { return m_width; } set { m_width = value; } }
 		public override int height { get { return m_height; } set { m_height = value; } }
 
@@ -271,8 +264,6 @@ namespace UnityEngine
 		{
 			m_width = width;
 			m_height = height;
-			this.depth = depth;
-			this.format = format;
 		}
 
 		/// <summary>A fresh texture named "TempBuffer N"; live until ReleaseTemporary.</summary>
@@ -306,9 +297,6 @@ namespace UnityEngine
 		{
 			GraphicsLog.Blits.Add(new GraphicsLog.BlitRecord
 			{
-				SourceTexture = source,
-				DestTexture = dest,
-				Source = GraphicsLog.Describe(source, "null"),
 				Dest = GraphicsLog.Describe(dest, "screen"),
 				Shader = ReferenceEquals(mat, null) ? null : ReferenceEquals(mat.shader, null) ? "" : mat.shader.name,
 				Pass = pass,
@@ -386,16 +374,12 @@ namespace UnityEngine
 
 namespace UnityEngine.StandIn
 {
-	/// <summary>What the stand-in's graphics did: every Graphics.Blit, every Camera.Render, and the
+	/// <summary>What the stand-in's graphics did: every Graphics.Blit and the
 	/// RenderTexture temporaries still held. Runtime.Reset calls Reset.</summary>
 	public static class GraphicsLog
 	{
 		public sealed class BlitRecord
 		{
-			public Texture SourceTexture;
-			public RenderTexture DestTexture;
-			/// <summary>"name WxH" of the source; "null" when there is none.</summary>
-			public string Source;
 			/// <summary>"name WxH" of the destination; "screen" when it is null.</summary>
 			public string Dest;
 			/// <summary>Shader name of the material; null when the blit had no material.</summary>
@@ -405,8 +389,6 @@ namespace UnityEngine.StandIn
 		}
 
 		public static readonly List<BlitRecord> Blits = new List<BlitRecord>();
-		/// <summary>One line per Camera.Render: "camera -> target".</summary>
-		public static readonly List<string> Renders = new List<string>();
 		public static int LiveTemporaries { get { return RenderTexture.s_liveTemporaries.Count; } }
 
 		internal static string Describe(Texture t, string none)
@@ -417,7 +399,6 @@ namespace UnityEngine.StandIn
 		internal static void Reset()
 		{
 			Blits.Clear();
-			Renders.Clear();
 			RenderTexture.ResetTemporaries();
 		}
 	}

@@ -2,17 +2,15 @@
 // in Unity), Collider, Rigidbody (integrated by the frame loop through StepPhysics), AudioSource
 // (silent; playing until stopped), ParticleSystem (counts emitted particles), Animation
 // (a clip plays for a fixed half second), Light, Camera (Camera.main, perspective projection,
-// Render recorded in GraphicsLog), TextMesh, and the script attributes the game uses.
+// Render draws nothing), TextMesh, and the script attributes the game uses.
 using System;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
-		public string componentMenu { get; private set; }
-		public AddComponentMenu(string menuName) { componentMenu = menuName; }
+		public AddComponentMenu(string menuName) { }
 	}
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
@@ -187,15 +185,12 @@ namespace UnityEngine
 		public float range { get; set; } = 10;
 	}
 
-	/// <summary>A perspective camera (vertical fieldOfView, looking along its +Z). Render draws nothing
-	/// and is recorded in GraphicsLog.Renders.</summary>
+	/// <summary>A perspective camera (vertical fieldOfView, looking along its +Z). Render draws nothing.</summary>
 	public class Camera : Behaviour
 	{
 		float? m_aspect;
 		public float fieldOfView { get; set; } = 60;
 		public RenderTexture targetTexture { get; set; }
-		/// <summary>Stand-in extra: how many times Render was called.</summary>
-		public int renderCount { get; private set; }
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main
@@ -221,8 +216,6 @@ namespace UnityEngine
 
 		public void Render()
 		{
-			renderCount++;
-			GraphicsLog.Renders.Add(name + " -> " + GraphicsLog.Describe(targetTexture, "screen"));
 		}
 
 		/// <summary>x and y 0..1 across the view (0,0 bottom-left); z is the depth in world units in
