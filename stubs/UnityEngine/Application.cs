@@ -48,20 +48,16 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_deltaTime; } }
 		public static float timeScale { get; set; } = 1.0f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 		internal static bool inFixedStep;
 
 		internal static void Advance(float frame)
 		{
-			frameCount++;
-			realtimeSinceStartup += frame;
 			m_deltaTime = frame * timeScale;
 			time += m_deltaTime;
 		}
 		internal static void Reset()
 		{
-			time = 0; m_deltaTime = 0; timeScale = 1.0f; fixedDeltaTime = 0.02f; realtimeSinceStartup = 0; frameCount = 0; inFixedStep = false;
+			time = 0; m_deltaTime = 0; timeScale = 1.0f; fixedDeltaTime = 0.02f; inFixedStep = false;
 		}
 	}
 

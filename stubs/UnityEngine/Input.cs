@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -75,7 +74,6 @@ namespace UnityEngine.StandIn
 			t.position = new Vector2(x, Screen.height - yDown);
 			t.deltaPosition = new Vector2(dx, -dy);
 			t.deltaTime = 1.0f / 30.0f;
-			t.tapCount = 1;
 			return t;
 		}
 		public static void SetTouches(params Touch[] touches) { Input.pendingTouches = touches; }
