@@ -404,7 +404,7 @@ namespace UnityEngine
 				foreach (object item in (IList)v) list.Add(CopyValue(item, map));
 				return list;
 			}
-			if (t.IsClass && t.IsSerializable && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t))
+			if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t))
 			{
 				object copy = Activator.CreateInstance(t, true);
 				CopyFields(v, copy, map);
