@@ -39,12 +39,12 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
-			Invoke(methodName, false, typeof(void), args);
+			Invoke(methodName, false, args);
 		}
 
 		public void CallStatic(string methodName, params object[] args)
 		{
-			Invoke(methodName, true, typeof(void), args);
+			Invoke(methodName, true, args);
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
@@ -61,18 +61,18 @@ namespace UnityEngine
 			disposed = true;
 		}
 
-		object Invoke(string methodName, bool isStatic, Type returnType, object[] args)
+		void Invoke(string methodName, bool isStatic, object[] args)
 		{
 			CheckAlive();
 			if (!JavaSide.Present) {
 				Runtime.Log("android", "no Java VM on this platform, not called: " + JavaSide.Describe(methodName, args ?? new object[0]));
-				return returnType == typeof(void) || !returnType.IsValueType ? null : Activator.CreateInstance(returnType);
+				return;
 			}
 			// An instance call on a class reference would reach java.lang.Class, which has none of these.
 			if (isClass && !isStatic) {
-				throw JavaSide.NoSuchMethod("java.lang.Class", methodName, false, args, returnType);
+				throw JavaSide.NoSuchMethod("java.lang.Class", methodName, false, args);
 			}
-			return JavaSide.Invoke(className, methodName, isStatic, args ?? new object[] { null }, returnType);
+			JavaSide.Invoke(className, methodName, isStatic, args ?? new object[] { null });
 		}
 
 		void CheckAlive()
@@ -178,30 +178,30 @@ namespace UnityEngine.StandIn
 			throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field '" + fieldName + "' of type " + fieldType.Name + " in class " + className);
 		}
 
-		internal static object Invoke(string className, string methodName, bool isStatic, object[] args, Type returnType)
+		internal static void Invoke(string className, string methodName, bool isStatic, object[] args)
 		{
-			if (className == ActivityClass && returnType == typeof(void)) {
+			if (className == ActivityClass) {
 				foreach (JavaMethod m in activityMethods) {
 					if (m.name == methodName && m.isStatic == isStatic && Matches(m.parameters, args)) {
 						Runtime.Log("android", Describe(methodName, args));
 						if (m.body != null) {
 							m.body(args);
 						}
-						return null;
+						return;
 					}
 				}
 			}
-			throw NoSuchMethod(className, methodName, isStatic, args, returnType);
+			throw NoSuchMethod(className, methodName, isStatic, args);
 		}
 
-		internal static AndroidJavaException NoSuchMethod(string className, string methodName, bool isStatic, object[] args, Type returnType)
+		internal static AndroidJavaException NoSuchMethod(string className, string methodName, bool isStatic, object[] args)
 		{
 			var types = new List<string>();
 			foreach (object a in args ?? new object[0]) {
 				types.Add(a == null ? "null" : a.GetType().Name);
 			}
 			return new AndroidJavaException("java.lang.NoSuchMethodError: no " + (isStatic ? "static " : "") + "method " + methodName
-				+ "(" + string.Join(", ", types) + ") returning " + (returnType == typeof(void) ? "void" : returnType.Name) + " in class " + className);
+				+ "(" + string.Join(", ", types) + ") returning void in class " + className);
 		}
 
 		static bool Matches(Type[] parameters, object[] args)

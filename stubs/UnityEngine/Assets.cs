@@ -1,7 +1,6 @@
 // Stand-in for Unity's assets: Texture, Texture2D (CPU pixels; EncodeToPNG writes a real RGBA8 PNG,
-// LoadImage reads a PNG's size and, for plain 8-bit PNGs, its pixels), RenderTexture with counted
-// temporaries, Graphics.Blit (recorded in UnityEngine.StandIn.GraphicsLog), Material (properties kept
-// in dictionaries), Shader, Font, LayerMask and the asset enums. Nothing is drawn: the stand-in's
+// LoadImage reads a PNG's size), RenderTexture with counted temporaries, Graphics.Blit (recorded
+// in UnityEngine.StandIn.GraphicsLog), Material (properties kept in dictionaries), Shader, Font, LayerMask and the asset enums. Nothing is drawn: the stand-in's
 // render target is blank, so ReadPixels reads transparent pixels.
 using System;
 using System.Collections.Generic;
@@ -21,8 +20,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int m_width, m_height;
-		public virtual int width { get { return m_width; } set { throw new NotSupportedException("Texture.width can not be set on this texture"); } }
-		public virtual int height { get { return m_height; } set { throw new NotSupportedException("Texture.height can not be set on this texture"); } }
+		public int width { get { return m_width; } }
+		public int height { get { return m_height; } }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 		public int anisoLevel { get; set; } = 1;
@@ -95,27 +94,21 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG() { return Png.Encode(this); }
 
-		/// <summary>Takes the PNG's size (the texture is resized to it) and, for 8-bit non-interlaced
-		/// PNGs, its pixels; other PNGs load blank. Data that is not a PNG is refused.</summary>
+		/// <summary>Takes the PNG's size: the texture is resized to it, its pixels blank. Data that
+		/// is not a PNG is refused.</summary>
 		public bool LoadImage(byte[] data)
 		{
 			int w, h;
-			byte[] rgbaTopDown;
-			if (!Png.Decode(data, out w, out h, out rgbaTopDown)) return false;
+			if (!Png.ReadSize(data, out w, out h)) return false;
 			Resize(w, h);
 			format = TextureFormat.ARGB32;
-			if (rgbaTopDown != null)
-			{
-				m_pixels = new byte[w * h * 4];
-				for (int y = 0; y < h; y++) Buffer.BlockCopy(rgbaTopDown, (h - 1 - y) * w * 4, m_pixels, y * w * 4, w * 4);
-			}
 			return true;
 		}
 
 		internal byte[] RawRGBA { get { return m_pixels; } }
 	}
 
-	/// <summary>PNG writer (RGBA8, one zlib IDAT, filter 0) and a reader for 8-bit non-interlaced PNGs.</summary>
+	/// <summary>PNG writer (RGBA8, one zlib IDAT, filter 0) and a reader of a PNG's size.</summary>
 	static class Png
 	{
 		static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
@@ -182,71 +175,15 @@ namespace UnityEngine
 			return png.ToArray();
 		}
 
-		/// <summary>False when data is not a PNG. rgba is null when the pixel format is not one this
-		/// reader handles (the size is still given).</summary>
-		internal static bool Decode(byte[] data, out int width, out int height, out byte[] rgba)
+		/// <summary>False when data is not a PNG; else the size its header gives.</summary>
+		internal static bool ReadSize(byte[] data, out int width, out int height)
 		{
 			width = height = 0;
-			rgba = null;
 			if (data == null || data.Length < 33) return false;
 			for (int i = 0; i < 8; i++) if (data[i] != Signature[i]) return false;
 			if (Encoding.ASCII.GetString(data, 12, 4) != "IHDR") return false;
 			width = (int)ReadBE(data, 16);
 			height = (int)ReadBE(data, 20);
-			int depth = data[24], colorType = data[25], interlace = data[28];
-			int channels = colorType == 0 ? 1 : colorType == 2 ? 3 : colorType == 4 ? 2 : colorType == 6 ? 4 : 0;
-			if (depth != 8 || channels == 0 || interlace != 0 || width <= 0 || height <= 0) return true;
-			try
-			{
-				MemoryStream idat = new MemoryStream();
-				int pos = 8;
-				while (pos + 8 <= data.Length)
-				{
-					int len = (int)ReadBE(data, pos);
-					string type = Encoding.ASCII.GetString(data, pos + 4, 4);
-					if (type == "IDAT") idat.Write(data, pos + 8, len);
-					if (type == "IEND") break;
-					pos += 12 + len;
-				}
-				idat.Position = 0;
-				MemoryStream rawStream = new MemoryStream();
-				using (ZLibStream z = new ZLibStream(idat, CompressionMode.Decompress)) z.CopyTo(rawStream);
-				byte[] raw = rawStream.ToArray();
-				int stride = width * channels;
-				if (raw.Length < (stride + 1) * height) return true;
-				byte[] cur = new byte[stride], prev = new byte[stride];
-				byte[] outp = new byte[width * height * 4];
-				for (int y = 0; y < height; y++)
-				{
-					int o = y * (stride + 1), filter = raw[o];
-					for (int i = 0; i < stride; i++)
-					{
-						int a = i >= channels ? cur[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
-						int x = raw[o + 1 + i];
-						switch (filter)
-						{
-							case 1: x += a; break;
-							case 2: x += b; break;
-							case 3: x += (a + b) / 2; break;
-							case 4:
-								int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-								x += pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
-								break;
-						}
-						cur[i] = (byte)x;
-					}
-					for (int px = 0; px < width; px++)
-					{
-						int d = (y * width + px) * 4, s = px * channels;
-						byte r = cur[s], g = channels >= 3 ? cur[s + 1] : r, bl = channels >= 3 ? cur[s + 2] : r;
-						byte al = channels == 4 ? cur[s + 3] : channels == 2 ? cur[s + 1] : (byte)255;
-						outp[d] = r; outp[d + 1] = g; outp[d + 2] = bl; outp[d + 3] = al;
-					}
-					byte[] t = prev; prev = cur; cur = t;
-				}
-				rgba = outp;
-			}
-			catch (Exception) { rgba = null; }
 			return true;
 		}
 	}
@@ -256,8 +193,6 @@ namespace UnityEngine
 		static int s_tempCounter;
 		internal static readonly HashSet<RenderTexture> s_liveTemporaries = new HashSet<RenderTexture>();
 
-		public override int width { get { return m_width; } set { m_width = value; } }
-		public override int height { get { return m_height; } set { m_height = value; } }
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)

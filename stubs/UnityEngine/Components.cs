@@ -70,11 +70,8 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1;
-		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
-		public float maxAngularVelocity { get; set; } = 7;
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 
 		Vector3 m_deltaV, m_accel, m_deltaW, m_angAccel;
 
@@ -103,21 +100,21 @@ namespace UnityEngine
 		}
 
 		/// <summary>One physics step of dt seconds; the frame loop calls it for every active rigidbody
-		/// after FixedUpdate. A kinematic body drops its forces and does not move.</summary>
+		/// after FixedUpdate.</summary>
 		internal void StepPhysics(float dt)
 		{
 			Vector3 dv = m_deltaV, acc = m_accel, dw = m_deltaW, angAcc = m_angAccel;
 			m_deltaV = m_accel = m_deltaW = m_angAccel = Vector3.zero;
-			if (isKinematic || dt <= 0) return;
+			if (dt <= 0) return;
 
 			Vector3 v = velocity + dv + acc * dt;
 			if (useGravity) v += Gravity * dt;
-			v *= Mathf.Clamp01(1 - drag * dt);
 			velocity = v;
 
 			Vector3 w = angularVelocity + dw + angAcc * dt;
 			w *= Mathf.Clamp01(1 - angularDrag * dt);
-			if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
+			// Unity's default maximum angular velocity, 7 radians/s.
+			if (w.magnitude > 7) w = w.normalized * 7;
 			angularVelocity = w;
 
 			Transform t = transform;
@@ -188,7 +185,6 @@ namespace UnityEngine
 	/// <summary>A perspective camera (vertical fieldOfView, looking along its +Z). Render draws nothing.</summary>
 	public class Camera : Behaviour
 	{
-		float? m_aspect;
 		public float fieldOfView { get; set; } = 60;
 		public RenderTexture targetTexture { get; set; }
 
@@ -208,11 +204,7 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return !ReferenceEquals(targetTexture, null) ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return !ReferenceEquals(targetTexture, null) ? targetTexture.height : Screen.height; } }
-		public float aspect
-		{
-			get { return m_aspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1); }
-			set { m_aspect = value; }
-		}
+		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1; } }
 
 		public void Render()
 		{

@@ -185,7 +185,7 @@ namespace UnityEngine
 		}
 		public void StopAllCoroutines() { foreach (Coroutine co in coroutines) co.done = true; coroutines.Clear(); }
 
-		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1); }
+		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
 	}
 
 	public class YieldInstruction { }
@@ -209,13 +209,15 @@ namespace UnityEngine
 		internal bool done;
 		object waitingOn;
 		float resumeTime;
+		int yieldFrame;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		/// <summary>Whether the current wait is over, for the phase the loop is in.</summary>
 		internal bool Ready(bool fixedStep, bool endOfFrame)
 		{
-			if (waitingOn == null) return !fixedStep && !endOfFrame;
+			// A yield resumes in a later frame, not in the one it was made in.
+			if (waitingOn == null) return !fixedStep && !endOfFrame && Runtime.FrameIndex > yieldFrame;
 			if (waitingOn is WaitForFixedUpdate) return fixedStep;
 			if (waitingOn is WaitForEndOfFrame) return endOfFrame;
 			if (fixedStep || endOfFrame) return false;
@@ -237,6 +239,7 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
 				waitingOn = y;
+				yieldFrame = Runtime.FrameIndex;
 				if (y is WaitForSeconds) resumeTime = Time.time + ((WaitForSeconds)y).seconds;
 				return;
 			}
@@ -335,7 +338,7 @@ namespace UnityEngine
 	/// objects inside the copied hierarchy point at the copies; assets stay shared.</summary>
 	static class Cloner
 	{
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) throw new ArgumentException("Instantiate needs a GameObject or Component");
@@ -345,8 +348,8 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			Runtime.EndDeferAwake();
 			return original is GameObject ? copy : map[original];
 		}

@@ -21,11 +21,16 @@ namespace UnityEngine
 		static void Record(Rect position, Texture image, Rect texCoords, string text)
 		{
 			if (image == null && text == null) return;
-			Vector3 a = matrix.MultiplyPoint3x4(new Vector3(position.xMin, position.yMin, 0));
-			Vector3 b = matrix.MultiplyPoint3x4(new Vector3(position.xMax, position.yMax, 0));
+			// The rect records the screen area the transformed corners span.
+			float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
+			foreach (Vector3 corner in new[] { new Vector3(position.xMin, position.yMin, 0), new Vector3(position.xMax, position.yMin, 0), new Vector3(position.xMin, position.yMax, 0), new Vector3(position.xMax, position.yMax, 0) })
+			{
+				Vector3 p = matrix.MultiplyPoint3x4(corner);
+				xMin = Mathf.Min(xMin, p.x); yMin = Mathf.Min(yMin, p.y); xMax = Mathf.Max(xMax, p.x); yMax = Mathf.Max(yMax, p.y);
+			}
 			GUIRecord.Draw d = new GUIRecord.Draw();
 			d.texture = image == null ? null : image.name;
-			d.rect = Rect.MinMaxRect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
+			d.rect = Rect.MinMaxRect(xMin, yMin, xMax, yMax);
 			d.alpha = color.a;
 			d.texCoords = texCoords;
 			d.text = text;

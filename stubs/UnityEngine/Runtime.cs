@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
 		public static string DataPath = ".";
 
 		public static string CurrentScene { get; private set; }
+		internal static int FrameIndex { get; private set; }
 		public static bool QuitRequested { get; private set; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -39,7 +40,7 @@ namespace UnityEngine.StandIn
 		static AsyncOperation pendingLoad;
 		static float fixedAccumulator;
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due, repeat; }
+		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; }
 
 		static Runtime() { NativeBridge.Init(); }
 
@@ -90,6 +91,7 @@ namespace UnityEngine.StandIn
 
 			Input.BeginFrame();
 			Time.Advance(1.0f / 30.0f);
+			FrameIndex++;
 
 			foreach (MonoBehaviour b in Behaviours())
 			{
@@ -127,7 +129,7 @@ namespace UnityEngine.StandIn
 				RenderTexture source = new RenderTexture(Screen.width, Screen.height, 24);
 				source.name = "CameraTarget";
 				foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
-					if (Live(b) && Method(b.GetType(), "OnRenderImage") != null) Call(b, "OnRenderImage", new object[] { source, null });
+					if (Live(b)) Call(b, "OnRenderImage", new object[] { source, null });
 			}
 
 			GUI.BeginFrame();
@@ -290,9 +292,9 @@ namespace UnityEngine.StandIn
 
 		// ---- Invoke and coroutines ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -300,9 +302,8 @@ namespace UnityEngine.StandIn
 			foreach (InvokeEntry e in invokes.ToArray())
 			{
 				if (e.owner.destroyed) { invokes.Remove(e); continue; }
-				if (Time.time < e.due || !invokes.Contains(e)) continue;
-				if (e.repeat > 0) e.due += e.repeat;
-				else invokes.Remove(e);
+				if (Time.time < e.due) continue;
+				invokes.Remove(e);
 				Call(e.owner, e.method, null);
 			}
 		}
