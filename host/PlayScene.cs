@@ -211,8 +211,7 @@ public static partial class Scenes
 	/// <summary>A child object at a local position (a root object when parent is null).</summary>
 	static GameObject PlayObject(GameObject parent, string name, Vector3 localPosition)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		GameObject go = Child(parent, name);
 		go.transform.localPosition = localPosition;
 		return go;
 	}

@@ -34,12 +34,18 @@ public static partial class Scenes
 		new GameObject("UmengOldUser").AddComponent<UmengOldUser>();
 	}
 
+	/// <summary>An object under parent (at the root when parent is null).</summary>
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
 	/// <summary>A child object with an AudioSource, as a scene holds one per sound.</summary>
 	public static AudioSource Sound(GameObject parent, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<AudioSource>();
+		return Child(parent, name).AddComponent<AudioSource>();
 	}
 
 	/// <summary>The fonts' textures by name, with the table that maps them, for the dump.</summary>

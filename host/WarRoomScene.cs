@@ -42,11 +42,4 @@ public static partial class Scenes
 		warRoom.kwFontArialbdWhite = FontTexture("KWFontArialbdWhite");
 		warRoom.kwFontArialbdYellow = FontTexture("KWFontArialbdYellow");
 	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
 }
