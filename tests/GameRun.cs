@@ -25,6 +25,8 @@ public class GameRun
 		Runtime.Platform = platform;
 		Runtime.Language = SystemLanguage.English;
 		Runtime.DeviceModel = "StandInPhone";
+		Runtime.ScreenWidth = 960;
+		Runtime.ScreenHeight = 640;
 		Runtime.DataPath = DataPath;
 		ForgetGameState();
 		Scenes.RegisterAll();
@@ -50,9 +52,14 @@ public class GameRun
 		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 	}
 
+	/// <summary>A field of the object, declared by its class or a base class.</summary>
 	public static T Get<T>(object target, string field)
 	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+		for (Type t = target.GetType(); ; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(target);
+		}
 	}
 
 	public void Frames(int n) { Runtime.Frames(n); }

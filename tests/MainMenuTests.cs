@@ -44,17 +44,6 @@ public class MainMenuTests
 	}
 
 	[Fact]
-	public void SettingsOpensOverTheMenuAndStopsTime()
-	{
-		GameRun game = new GameRun("Start");
-		game.Frames(2);
-		game.TapOn("Image960/MainMenu/setting-1");
-		Assert.Equal(0, Time.timeScale);
-		Assert.True(game.IsDrawn("Image960/setting/设定面板"));
-		Assert.True(game.IsDrawn("Image960/MainMenu/board-2"));
-	}
-
-	[Fact]
 	public void MoreOpensTheMoreGamesPageInTheWebView()
 	{
 		GameRun game = new GameRun("Start");

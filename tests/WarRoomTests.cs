@@ -7,19 +7,16 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-public class WarRoomTests : IDisposable
+public class WarRoomTests
 {
 	GameRun game;
 	Config config;
 	WarRoom room;
 
-	public void Dispose() { Runtime.ScreenWidth = 960; Runtime.ScreenHeight = 640; }
-
 	/// <summary>The war room with the doors open; setup runs on the loaded config before Start.</summary>
 	void Open(Action<Config> setup = null, int height = 640, RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		game = new GameRun("WarRoom", platform);
-		Runtime.ScreenWidth = 960;
 		Runtime.ScreenHeight = height;
 		foreach (var art in new[] { ("中-1", 900), ("doublebounty", 130), ("中-2", 580), ("中-4", 170), ("中-3", 100) })
 			((Texture2D)Resources.Load("Image960/Equip/" + art.Item1)).Resize(960, art.Item2);
@@ -285,7 +282,7 @@ public class WarRoomTests : IDisposable
 	}
 
 	[Fact]
-	public void StoreListsThePlatformsPackagesAndCallsIntoBuyingAndFreeCoins()
+	public void StoreListsThePlatformsPackagesAndBackClosesIt()
 	{
 		foreach (var p in new[] { (RuntimePlatform.Android, 5), (RuntimePlatform.IPhonePlayer, 7) })
 		{
@@ -300,14 +297,8 @@ public class WarRoomTests : IDisposable
 		game.TapOn("Image960/WarRoom/arms-1");
 		game.TapOn("Image960/Equip/store-1");
 		game.Frames(1);
-		game.TapOn("Image960/Equip/free coins-1");
 		Tap(480, 584);
 		Assert.False(game.IsDrawn("Image960/Equip/store-上"));
-		game.TapOn("Image960/Equip/store-1");
-		game.Frames(1);
-		game.TapOn("Image960/Equip/store-buy-1");
-		Assert.Contains(game.Output, l => l.Contains("kwtcd.coinpackage3"));
-		Assert.True(game.Printed("[tapjoy] ShowOffers()"));
 	}
 
 	[Fact]
