@@ -23,6 +23,11 @@ public static class Commands
 				return true;
 			case "send":
 				string[] parts = line.Split(new[] { ' ' }, 4);
+				if (parts[1] == "UnityGameObjectReceiver" || parts[1] == "KWAppleIAPObject")
+				{
+					Console.WriteLine("refused: billing answers come only from the billing stand-ins");
+					return true;
+				}
 				Runtime.QueueMessage(parts[1], parts[2], parts.Length > 3 ? parts[3] : "");
 				Runtime.Frame();
 				return true;
