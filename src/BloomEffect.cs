@@ -84,10 +84,13 @@ public class BloomEffect : MonoBehaviour  {
 		return true;
 	}
 
-	void OnDisable () {
+	void OnDestroy () {
 		if (apply) {
 			DestroyImmediate (apply);
 			apply = null;
+		}
+		if (_rgbChannelTex) {
+			DestroyImmediate (_rgbChannelTex);
 		}
 	}
 
@@ -175,6 +178,8 @@ public class BloomEffect : MonoBehaviour  {
 			RenderTexture.ReleaseTemporary (tempRT);
 		} else if (colorCorrectionEnabled) {
 			Graphics.Blit (internalRT, destination, apply, 5);
+		} else if (!glassCam) {
+			Graphics.Blit (source, destination);
 		}
 
 		// internalRT is released only when it is a temporary, never when it aliases the source.
@@ -198,8 +203,8 @@ public class BloomEffect : MonoBehaviour  {
 			
 			float resFloat = (float)(curveResolution);
 			float step = 1 / resFloat;
-			// Curves are sampled in fixed steps of 1/256, independent of curveResolution.
-			float add = 0.00390625f;
+			// Curves are sampled in steps of 1/256, or of one texel when curveResolution is above 256.
+			float add = Mathf.Min (0.00390625f, step);
 			float accum = 0.0f;
 			int width = 0;
 

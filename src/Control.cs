@@ -11,10 +11,9 @@ public class Control : MonoBehaviour {
 	
 	void Start() {}
 	/// <summary>
-	/// Input is read in FixedUpdate, so the turn per step follows the physics rate rather than the
-	/// frame rate.
+	/// Input is read in Update, so each frame's movement turns the turret once.
 	/// </summary>
-	void FixedUpdate(){
+	void Update(){
 		if(Application.platform==RuntimePlatform.Android||Application.platform==RuntimePlatform.IPhonePlayer){
 			if(Input.touchCount>0){
 				yaw+=rotSpeedMobile*Input.touches[0].deltaPosition.x;

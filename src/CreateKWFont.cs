@@ -152,7 +152,7 @@ public class CreateKWFont : MonoBehaviour {
 		classText = classText + "        asciiMap = new CharLocation[128]\n";
 		classText = classText + "        {\n";
 		
-		int x = 0;
+		float x = 0;
 		int y = 0;
 		
 		string ch = asciiChar.Substring( 0, 1 );
@@ -175,17 +175,16 @@ public class CreateKWFont : MonoBehaviour {
 				textsize = style.CalcSize( new GUIContent( ch ) );
 				int charWidth = Mathf.RoundToInt( textsize.x );
 				
-				// The raw float width is compared, as in the sizing loop, while the rounded width
-				// is written and added to x, so rounding can drift the x offsets from the rendered
-				// positions.
+				// The raw float width is compared and added to x, as in the sizing loop, so the
+				// rounded x offsets follow the rendered positions.
 				if ( x + textsize.x > texWidth )
 				{
 					x = 0;
 					y += lineHeight;
 				}
 				
-				classText = classText + "            new CharLocation( " + x.ToString() + ", " + y.ToString() + ", " + charWidth.ToString() + "),\t// " + ch + "\n";
-				x += charWidth;
+				classText = classText + "            new CharLocation( " + Mathf.RoundToInt( x ).ToString() + ", " + y.ToString() + ", " + charWidth.ToString() + "),\t// " + ch + "\n";
+				x += textsize.x;
 				++ci;
 			}
 		}

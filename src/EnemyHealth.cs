@@ -76,7 +76,7 @@ public class EnemyHealth : MonoBehaviour
 					* Quaternion.AngleAxis( 180.0f, Vector3.up );
 			
 			// Shifts the viewport point by half a screen so the centre of the screen is (0, 0).
-			Vector3 pos = Camera.main.WorldToViewportPoint( worldSpacePos ) - new Vector3( 0.5f, 0.5f, 0.0f );			
+			Vector3 pos = Camera.main.WorldToViewportPoint( transform.position ) - new Vector3( 0.5f, 0.5f, 0.0f );			
 			
 			float worldLength = worldSpacePos.magnitude;
 			// The size grows linearly with distance so the bar always spans the same camera angle:

@@ -14,10 +14,10 @@ public static class KWFlurry
 			return;
 		}
 		
-		sessionStarted= true;
-		
 		flurryAgent = new AndroidJavaClass("com.brivaren.kwgameboxunity.KWGameBoxUnityActivity");	
 		flurryAgent.CallStatic("startFlurrySession", apiKey);		
+		
+		sessionStarted= true;
 		
 	}
 	

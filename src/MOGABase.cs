@@ -201,10 +201,10 @@ public sealed class MOGAGamePad
 
 
     /// <summary>
-    /// This class is not a MonoBehaviour, so Unity never calls this or OnDestroy by itself; they
-    /// run only if other code calls them.
+    /// This class is not a MonoBehaviour, so Unity never calls this or OnDestroy by itself;
+    /// MOGABase hands them on.
     /// </summary>
-    void OnApplicationFocus(bool focus)
+    public void OnApplicationFocus(bool focus)
     {
         mFocused = focus;
         if (mFocused)
@@ -217,8 +217,10 @@ public sealed class MOGAGamePad
         }
     }
 
-    void OnDestroy()
+    public void OnDestroy()
     {
+        if (mController == null)
+            return;
         mController.exit();
         mController = null;
     }

@@ -154,6 +154,16 @@ public class MOGABase : MonoBehaviour
         mogaGamePad = MOGAGamePad.Instance;
     }
 
+    void OnApplicationFocus(bool focus)
+    {
+        mogaGamePad.OnApplicationFocus(focus);
+    }
+
+    void OnApplicationQuit()
+    {
+        mogaGamePad.OnDestroy();
+    }
+
     // Update is called once per frame
   protected  virtual void Update()
     {

@@ -226,11 +226,11 @@ public class PlaySceneTests
 			Near(Quaternion.identity, control.room.localRotation);
 
 			Commands.Drag(400, 300, 700, 300, 10);
-			// 30 pixels a frame, counted at each of the 16 fixed steps of the 10 frames: 0.1 degree a pixel.
-			Near(Quaternion.AngleAxis(48, Vector3.up), control.room.localRotation);
+			// 30 pixels a frame, counted once a frame: 0.1 degree a pixel.
+			Near(Quaternion.AngleAxis(30, Vector3.up), control.room.localRotation);
 			Near(Quaternion.identity, control.aim.localRotation);
 			Quaternion radar = control.radar.rotation;
-			Near(Quaternion.AngleAxis(90, Vector3.right) * Quaternion.AngleAxis(-48, Vector3.up), radar);
+			Near(Quaternion.AngleAxis(90, Vector3.right) * Quaternion.AngleAxis(-30, Vector3.up), radar);
 
 			Commands.Drag(400, 600, 400, -2000, 20);
 			Near(Quaternion.AngleAxis(-89, Vector3.forward), control.aim.localRotation);
@@ -330,8 +330,18 @@ public class PlaySceneTests
 		Assert.EndsWith(" " + Screen.width / 4 + "x" + Screen.height / 4, GraphicsLog.Blits[0].Dest);
 		Assert.Equal("screen", GraphicsLog.Blits[4].Dest);
 		Assert.Equal(0, GraphicsLog.LiveTemporaries);
+		// Turned off and on again, it still has its material.
+		bloom.enabled = false;
+		game.Frames(1);
+		bloom.enabled = true;
+		Assert.Equal("1 2 2 3 4", Passes(game));
+		Assert.Empty(Runtime.Errors);
 		bloom.bloomEffectEnabled = false;
 		Assert.Equal("5", Passes(game));
+		// With neither effect, the frame is copied as it is.
+		bloom.colorCorrectionEnabled = false;
+		Assert.Equal("-1", Passes(game));
+		Assert.Equal("screen", GraphicsLog.Blits[0].Dest);
 		bloom.bloomEffectEnabled = true;
 		bloom.colorCorrectionEnabled = false;
 		Assert.Equal("1 2 2 3 0", Passes(game));
