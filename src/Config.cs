@@ -1137,9 +1137,9 @@ public class Config
 	public SkyboxType GetCurrentSkybox()
 	{
 		if (endlessMode)
-			return endlessSceneInfo[m_scene].syboxType;
+			return endlessSceneInfo[m_scene].skyboxType;
 		else 
-			return missionInfo[m_level].syboxType;
+			return missionInfo[m_level].skyboxType;
 	}
 
 	// Judge if give skyboxType is inside the darkSkyboxes array
@@ -1158,7 +1158,7 @@ public class Config
 			return false;
 		
 		for (int i = 0; i < spaceSkyboxes.Length; i++)
-			if (endlessSceneInfo[scene].syboxType == spaceSkyboxes[i])
+			if (endlessSceneInfo[scene].skyboxType == spaceSkyboxes[i])
 				return true;
 		
 		return false;
@@ -1167,7 +1167,7 @@ public class Config
 	public bool MissionUseSpaceSkybox(int level)
 	{
 		for (int i = 0; i < spaceSkyboxes.Length; i++)
-			if (missionInfo[level].syboxType == spaceSkyboxes[i])
+			if (missionInfo[level].skyboxType == spaceSkyboxes[i])
 				return true;
 		
 		return false;

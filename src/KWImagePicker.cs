@@ -5,16 +5,16 @@ using UnityEngine;
 /// HideAndDontSave keeps it across scene loads.
 /// </summary>
 public static class KWImagePicker {
-    private static GameObject iapGameObject;
+    private static GameObject pickerGameObject;
 
     private static KWImagePickerWrapper wrapper;
 
     public static void PickImage(int expectedSize, KWImagePickerCallback callback, Rect buttonRect = default(Rect)) {
         if (Application.platform == RuntimePlatform.IPhonePlayer) {
             if (wrapper == null) {
-                iapGameObject = new GameObject("KWImagePickerObject");
-                iapGameObject.hideFlags = HideFlags.HideAndDontSave;
-                wrapper = iapGameObject.AddComponent<KWImagePickerWrapper>();
+                pickerGameObject = new GameObject("KWImagePickerObject");
+                pickerGameObject.hideFlags = HideFlags.HideAndDontSave;
+                wrapper = pickerGameObject.AddComponent<KWImagePickerWrapper>();
             }
 
             // Replaces any earlier callback, so only the latest caller gets the result.
@@ -30,9 +30,9 @@ public static class KWImagePicker {
     public static void PickImage(KWImagePickerCallbackAndroid callback) {
         if (Application.platform == RuntimePlatform.Android) {
             if (wrapper == null) {
-                iapGameObject = new GameObject("KWImagePickerObject");
-                iapGameObject.hideFlags = HideFlags.HideAndDontSave;
-                wrapper = iapGameObject.AddComponent<KWImagePickerWrapper>();
+                pickerGameObject = new GameObject("KWImagePickerObject");
+                pickerGameObject.hideFlags = HideFlags.HideAndDontSave;
+                wrapper = pickerGameObject.AddComponent<KWImagePickerWrapper>();
             }
 
             wrapper.imagePickerDelegateAndroid = callback;

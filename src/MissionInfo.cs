@@ -4,13 +4,13 @@
 /// </summary>
 public class MissionInfo
 {
-	public SkyboxType syboxType;
+	public SkyboxType skyboxType;
 	public string title;
 	public string description;
 
 	public MissionInfo(SkyboxType skyboxType, string title, string description)
 	{
-		this.syboxType = skyboxType;
+		this.skyboxType = skyboxType;
 		this.title = title;
 		this.description = description;
 	}

@@ -982,7 +982,7 @@ public class WarRoom : MonoBehaviour
 			int priceY = 230;
 			int priceWidth = 160;
 			// The price label sits one coin-icon width to the right of the icon.
-			float coinIYOffset = imgEquipCoinIcon.width;
+			float coinIconWidth = imgEquipCoinIcon.width;
 			float iconYOffset = 2.0f;
 			armorLevel = new KWSprite[3];
 			for(int i = 0;i < 3;i++)
@@ -1008,7 +1008,7 @@ public class WarRoom : MonoBehaviour
 				armorLevelUpgradeCoinIcon.localPosition = new Vector2(priceX,priceY);
 				tempPanel.AddWidget(armorLevelUpgradeCoinIcon,2);
 				armorLevelUpgradeCoins = new KWLabel(priceWidth,45,fontWhite,true);
-				armorLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+				armorLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 				armorLevelUpgradeCoins.localScaleX = 0.8f;
 				armorLevelUpgradeCoins.localScaleY = 0.8f;
 				armorLevelUpgradeCoins.alignment = TextAlignment.Left;
@@ -1047,7 +1047,7 @@ public class WarRoom : MonoBehaviour
 				missileLoadingTimeLevelUpgradeCoinIcon.localPosition = new Vector2(priceX,priceY);
 				tempPanel.AddWidget(missileLoadingTimeLevelUpgradeCoinIcon,2);
 				missileLoadingTimeLevelUpgradeCoins = new KWLabel(priceWidth,45,fontWhite,true);
-				missileLoadingTimeLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+				missileLoadingTimeLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 				missileLoadingTimeLevelUpgradeCoins.localScaleX = 0.8f;
 				missileLoadingTimeLevelUpgradeCoins.localScaleY = 0.8f;
 				missileLoadingTimeLevelUpgradeCoins.alignment = TextAlignment.Left;
@@ -1085,7 +1085,7 @@ public class WarRoom : MonoBehaviour
 				missileStationLevelUpgradeCoinIcon.localPosition = new Vector2(priceX,priceY);
 				tempPanel.AddWidget(missileStationLevelUpgradeCoinIcon,3);
 				missileStationLevelUpgradeCoins = new KWLabel(priceWidth,45,fontWhite,true);
-				missileStationLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+				missileStationLevelUpgradeCoins.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 				missileStationLevelUpgradeCoins.localScaleX = 0.8f;
 				missileStationLevelUpgradeCoins.localScaleY = 0.8f;
 				missileStationLevelUpgradeCoins.alignment = TextAlignment.Left;
@@ -1118,7 +1118,7 @@ public class WarRoom : MonoBehaviour
 			toolboxBuyCoinIcon.localPosition = new Vector2(priceX,priceY);
 			tempPanel.AddWidget(toolboxBuyCoinIcon,3);
 			toolboxBuyCoins = new KWLabel(priceWidth,45,fontWhite,true);
-			toolboxBuyCoins.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+			toolboxBuyCoins.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 			toolboxBuyCoins.localScaleX = 0.8f;
 			toolboxBuyCoins.localScaleY = 0.8f;
 			toolboxBuyCoins.alignment = TextAlignment.Left;
@@ -1154,7 +1154,7 @@ public class WarRoom : MonoBehaviour
 				toolboxStationUpgradeCoinIcon.localPosition = new Vector2(priceX,priceY);
 				tempPanel.AddWidget(toolboxStationUpgradeCoinIcon,3);
 				toolboxStationUpgradeCoins = new KWLabel(priceWidth,45,fontWhite,true);
-				toolboxStationUpgradeCoins.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+				toolboxStationUpgradeCoins.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 				toolboxStationUpgradeCoins.localScaleX = 0.8f;
 				toolboxStationUpgradeCoins.localScaleY = 0.8f;
 				toolboxStationUpgradeCoins.alignment = TextAlignment.Left;
@@ -1192,7 +1192,7 @@ public class WarRoom : MonoBehaviour
 			temp.localPosition = new Vector2(priceX,priceY);
 			tempPanel.AddWidget(temp,3);
 			KWLabel price = new KWLabel(priceWidth,45,fontWhite,true);
-			price.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+			price.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 			price.localScaleX = 0.8f;
 			price.localScaleY = 0.8f;
 			price.alignment = TextAlignment.Left;
@@ -1275,7 +1275,7 @@ public class WarRoom : MonoBehaviour
 				topSecretPanel.AddWidget(temp,2);
 				
 				KWLabel topSecretPrice = new KWLabel(priceWidth,45,fontWhite,true);
-				topSecretPrice.localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+				topSecretPrice.localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 				topSecretPrice.alignment = TextAlignment.Left;
 				topSecretPanel.AddWidget(topSecretPrice,2);
 				topSecretPrice.text = config.topSecretPrice.ToString();
@@ -1456,7 +1456,7 @@ public class WarRoom : MonoBehaviour
 		
 		int priceX = -95,priceY;
 		int priceWidth = 160;
-		float coinIYOffset = imgEquipCoinIcon.width;
+		float coinIconWidth = imgEquipCoinIcon.width;
 		float iconYOffset = 2.0f;
 		// Buy price widgets exist only for guns that are not yet bought.
 		if(config.m_gunTypesBought[gunIndex] == 0)
@@ -1469,7 +1469,7 @@ public class WarRoom : MonoBehaviour
 			gunPanel.AddWidget(gunCoinIcon[gunIndex],2);
 			
 			gunPrice[gunIndex] = new KWLabel(priceWidth,45,fontWhite,true);
-			gunPrice[gunIndex].localPosition = new Vector2(priceX+coinIYOffset,priceY);
+			gunPrice[gunIndex].localPosition = new Vector2(priceX+coinIconWidth,priceY);
 			gunPrice[gunIndex].alignment = TextAlignment.Left;
 			gunPrice[gunIndex].text = config.gunPrice[gunIndex].ToString();
 			gunPanel.AddWidget(gunPrice[gunIndex],2);
@@ -1518,7 +1518,7 @@ public class WarRoom : MonoBehaviour
 			gunBulletDamageLevelUpgradeCoins[gunIndex] = new KWLabel(priceWidth,45,fontWhite,true);
 			gunBulletDamageLevelUpgradeCoins[gunIndex].localScaleX = 0.8f;
 			gunBulletDamageLevelUpgradeCoins[gunIndex].localScaleY = 0.8f;
-			gunBulletDamageLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+			gunBulletDamageLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 			gunBulletDamageLevelUpgradeCoins[gunIndex].alignment = TextAlignment.Left;
 			gunPanel.AddWidget(gunBulletDamageLevelUpgradeCoins[gunIndex],2);
 		}
@@ -1549,7 +1549,7 @@ public class WarRoom : MonoBehaviour
 			gunBulletSpeedLevelUpgradeCoins[gunIndex] = new KWLabel(priceWidth,45,fontWhite,true);
 			gunBulletSpeedLevelUpgradeCoins[gunIndex].localScaleX = 0.8f;
 			gunBulletSpeedLevelUpgradeCoins[gunIndex].localScaleY = 0.8f;
-			gunBulletSpeedLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+			gunBulletSpeedLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 			gunBulletSpeedLevelUpgradeCoins[gunIndex].alignment = TextAlignment.Left;
 			gunPanel.AddWidget(gunBulletSpeedLevelUpgradeCoins[gunIndex],2);
 		}
@@ -1587,7 +1587,7 @@ public class WarRoom : MonoBehaviour
 			gunCoolerLevelUpgradeCoins[gunIndex] = new KWLabel(priceWidth,45,fontWhite,true);
 			gunCoolerLevelUpgradeCoins[gunIndex].localScaleX = 0.8f;
 			gunCoolerLevelUpgradeCoins[gunIndex].localScaleY = 0.8f;
-			gunCoolerLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIYOffset,priceY+iconYOffset);
+			gunCoolerLevelUpgradeCoins[gunIndex].localPosition = new Vector2(priceX+coinIconWidth,priceY+iconYOffset);
 			gunCoolerLevelUpgradeCoins[gunIndex].alignment = TextAlignment.Left;
 			gunPanel.AddWidget(gunCoolerLevelUpgradeCoins[gunIndex],3);
 		}
@@ -2645,13 +2645,13 @@ public class WarRoom : MonoBehaviour
 			{
 				// The arrow bobs between -10 and 10 at 60 units/s. The direction flips once it
 				// comes within 0.01 of either bound.
-				float tempX = gunSelectArrow.localPosition.y + 60.0f*Time.deltaTime*gunSelectArrowMoveDir;
-				if(Mathf.Abs(tempX) >= 9.99)
+				float arrowY = gunSelectArrow.localPosition.y + 60.0f*Time.deltaTime*gunSelectArrowMoveDir;
+				if(Mathf.Abs(arrowY) >= 9.99)
 				{
 					gunSelectArrowMoveDir *= -1;
 				}
-				tempX = Mathf.Clamp(tempX,-10,10);
-				gunSelectArrow.localPosition = new Vector2(0,tempX);
+				arrowY = Mathf.Clamp(arrowY,-10,10);
+				gunSelectArrow.localPosition = new Vector2(0,arrowY);
 			}
 			
 			bool equipPanelOpened = (equipPanel != null && equipPanel.visible);
@@ -3359,7 +3359,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetSceneFromSelect(curSelect);
-				side[curSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].syboxType];
+				side[curSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].skyboxType];
 				title[curSide].text = String.Empty;
 				description[curSide].text = String.Empty;
 				if(IsLocked(tempIndex))
@@ -3389,7 +3389,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetSceneFromSelect(tempSelect);
-				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].syboxType];
+				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].skyboxType];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
@@ -3416,7 +3416,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetSceneFromSelect(tempSelect);
-				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].syboxType];
+				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[tempIndex].skyboxType];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);	
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
@@ -3446,7 +3446,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetMissionFromSelect(curSelect);
-				side[curSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].syboxType];
+				side[curSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].skyboxType];
 				if(IsLocked(curSelect))
 				{
 					title[curSide].text = String.Empty;
@@ -3497,7 +3497,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetMissionFromSelect(tempSelect);
-				side[tempSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].syboxType];
+				side[tempSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].skyboxType];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);	
 				if(IsLocked(tempSelect))
 				{
@@ -3545,7 +3545,7 @@ public class WarRoom : MonoBehaviour
 			else
 			{
 				int tempIndex = GetMissionFromSelect(tempSelect);
-				side[tempSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].syboxType];
+				side[tempSide].renderer.material.mainTexture = missionTextures[(int)config.missionInfo[tempIndex].skyboxType];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);	
 				if(IsLocked(tempSelect))
 				{
