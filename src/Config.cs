@@ -714,7 +714,7 @@ public class Config
 		m_totalCompletedWars = 					KWConfig.GetInteger(configGroup, totalCompletedWarsID, 0);
 		m_lastRatingShowedWars = 				KWConfig.GetInteger(configGroup, lastRatingShowedWarsID, -5);
 		m_rated = 								KWConfig.GetBoolean(configGroup, ratedID, false);
-		m_achievementAchieved = 				KWConfig.GetIntArray(configGroup, achievementAchievedId, useMissileTimesID);
+		m_achievementAchieved = 				KWConfig.GetIntArray(configGroup, achievementAchievedId, (int)MyAchievement.MaxAchievements);
 		missionCompleted = 						KWConfig.GetIntArray(configGroup, missionCompletedID, missionInfo.Length);
 		m_endlessHighestScore = 				KWConfig.GetInteger(configGroup, endlessHighestScoreID, 0);
 		m_topSecretHighestScore = 				KWConfig.GetInteger(configGroup, topSecretHighestScoreID, 0);
@@ -853,7 +853,7 @@ public class Config
 		KWConfig.SetInteger(configGroup, totalCompletedWarsID, m_totalCompletedWars);
 		KWConfig.SetInteger(configGroup, lastRatingShowedWarsID, m_lastRatingShowedWars);
 		KWConfig.SetBoolean(configGroup, ratedID, m_rated);
-		KWConfig.SetIntArray(configGroup, achievementAchievedId, m_achievementAchieved, useMissileTimesID);
+		KWConfig.SetIntArray(configGroup, achievementAchievedId, m_achievementAchieved, (int)MyAchievement.MaxAchievements);
 		KWConfig.SetIntArray(configGroup, missionCompletedID, missionCompleted, missionInfo.Length);
 		KWConfig.SetInteger(configGroup, endlessHighestScoreID, m_endlessHighestScore);
 		KWConfig.SetInteger(configGroup, topSecretHighestScoreID, m_topSecretHighestScore);
@@ -1090,9 +1090,9 @@ public class Config
 				m_toolSlots = 1;
 				m_missileSlots = 1;
 				m_missileLoadLevel = 0;
-				m_bulletDamageLevels[3] = 0;
-				m_bulletSpeedLevels[3] = 0;
-				m_gunBarrelCoolerLevels[3] = 0;
+				m_bulletDamageLevels[spaceGunType] = 0;
+				m_bulletSpeedLevels[spaceGunType] = 0;
+				m_gunBarrelCoolerLevels[spaceGunType] = 0;
 			break;
 			
 			case 18:
@@ -1100,9 +1100,9 @@ public class Config
 				m_toolSlots = 2;
 				m_missileSlots = 2;
 				m_missileLoadLevel = 2;
-				m_bulletDamageLevels[3] = 0;
-				m_bulletSpeedLevels[3] = 0;
-				m_gunBarrelCoolerLevels[3] = 0;
+				m_bulletDamageLevels[spaceGunType] = 0;
+				m_bulletSpeedLevels[spaceGunType] = 0;
+				m_gunBarrelCoolerLevels[spaceGunType] = 0;
 			break;
 			
 			case 19:
@@ -1110,9 +1110,9 @@ public class Config
 				m_toolSlots = 3;
 				m_missileSlots = 3;
 				m_missileLoadLevel = 3;
-				m_bulletDamageLevels[3] = 2;
-				m_bulletSpeedLevels[3] = 2;
-				m_gunBarrelCoolerLevels[3] = 2;
+				m_bulletDamageLevels[spaceGunType] = 2;
+				m_bulletSpeedLevels[spaceGunType] = 2;
+				m_gunBarrelCoolerLevels[spaceGunType] = 2;
 			break;
 			
 			case 20:
@@ -1120,9 +1120,9 @@ public class Config
 				m_toolSlots = 3;
 				m_missileSlots = 3;
 				m_missileLoadLevel = 3;
-				m_bulletDamageLevels[3] = 3;
-				m_bulletSpeedLevels[3] = 3;
-				m_gunBarrelCoolerLevels[3] = 3;
+				m_bulletDamageLevels[spaceGunType] = 3;
+				m_bulletSpeedLevels[spaceGunType] = 3;
+				m_gunBarrelCoolerLevels[spaceGunType] = 3;
 			break;
 			
 			default:

@@ -2177,7 +2177,7 @@ public class WarRoom : MonoBehaviour
 				// Achievement slots 34..37 track the full upgrade of guns 0..3. The check runs
 				// after every gun action, so the panel appears right after the third upgrade of
 				// the last stat.
-				if(config.m_achievementAchieved[34] != 1)
+				if(config.m_achievementAchieved[(int)MyAchievement.FullUpgradeGun1] != 1)
 				{
 					if(config.m_bulletDamageLevels[0] == 3 
 					&& config.m_bulletSpeedLevels[0] == 3
@@ -2188,7 +2188,7 @@ public class WarRoom : MonoBehaviour
 					}
 				}
 				
-				if(config.m_achievementAchieved[35] != 1)
+				if(config.m_achievementAchieved[(int)MyAchievement.FullUpgradeGun2] != 1)
 				{
 					if(config.m_bulletDamageLevels[1] == 3 
 					&& config.m_bulletSpeedLevels[1] == 3
@@ -2199,7 +2199,7 @@ public class WarRoom : MonoBehaviour
 					}
 				}
 				
-				if(config.m_achievementAchieved[36] != 1)
+				if(config.m_achievementAchieved[(int)MyAchievement.FullUpgradeGun3] != 1)
 				{
 					if(config.m_bulletDamageLevels[2] == 3 
 					&& config.m_bulletSpeedLevels[2] == 3
@@ -2210,7 +2210,7 @@ public class WarRoom : MonoBehaviour
 					}
 				}
 				
-				if(config.m_achievementAchieved[37] != 1)
+				if(config.m_achievementAchieved[(int)MyAchievement.FullUpgradeGun4] != 1)
 				{
 					if(config.m_bulletDamageLevels[3] == 3 
 					&& config.m_bulletSpeedLevels[3] == 3
@@ -3349,8 +3349,7 @@ public class WarRoom : MonoBehaviour
 			if(IsTopSecret(curSelect))
 			{
 				// Texture 9 is the top-secret art in both texture tables.
-				int tempIndex = 9;
-				side[curSide].renderer.material.mainTexture = sceneTextures[tempIndex];
+				side[curSide].renderer.material.mainTexture = sceneTextures[(int)SkyboxType.TopSecret];
 				side[curSide].renderer.material.SetFloat("_SelfIllumination",selectedIllum);
 				title[curSide].text = String.Empty;
 				description[curSide].text = String.Empty;
@@ -3380,8 +3379,7 @@ public class WarRoom : MonoBehaviour
 			int tempSelect = (maxSelect+curSelect-1)%maxSelect;
 			if(IsTopSecret(tempSelect))
 			{
-				int tempIndex = 9;
-				side[tempSide].renderer.material.mainTexture = sceneTextures[tempIndex];
+				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)SkyboxType.TopSecret];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
@@ -3407,8 +3405,7 @@ public class WarRoom : MonoBehaviour
 			tempSelect = (curSelect+1)%maxSelect;
 			if(IsTopSecret(tempSelect))
 			{
-				int tempIndex = 9;
-				side[tempSide].renderer.material.mainTexture = sceneTextures[tempIndex];
+				side[tempSide].renderer.material.mainTexture = sceneTextures[(int)SkyboxType.TopSecret];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
@@ -3434,7 +3431,7 @@ public class WarRoom : MonoBehaviour
 		{
 			if(IsTopSecret(curSelect))
 			{
-				side[curSide].renderer.material.mainTexture = missionTextures[9];
+				side[curSide].renderer.material.mainTexture = missionTextures[(int)SkyboxType.TopSecret];
 				side[curSide].renderer.material.SetFloat("_SelfIllumination",selectedIllum);
 				title[curSide].text = String.Empty;
 				description[curSide].text = String.Empty;
@@ -3485,7 +3482,7 @@ public class WarRoom : MonoBehaviour
 			int tempSelect = (maxSelect+curSelect-1)%maxSelect;
 			if(IsTopSecret(tempSelect))
 			{
-				side[tempSide].renderer.material.mainTexture = missionTextures[9];
+				side[tempSide].renderer.material.mainTexture = missionTextures[(int)SkyboxType.TopSecret];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
@@ -3533,7 +3530,7 @@ public class WarRoom : MonoBehaviour
 			tempSelect = (curSelect+1)%maxSelect;
 			if(IsTopSecret(tempSelect))
 			{
-				side[tempSide].renderer.material.mainTexture = missionTextures[9];
+				side[tempSide].renderer.material.mainTexture = missionTextures[(int)SkyboxType.TopSecret];
 				side[tempSide].renderer.material.SetFloat("_SelfIllumination",unselectedIllum);
 				title[tempSide].text = String.Empty;
 				description[tempSide].text = String.Empty;
