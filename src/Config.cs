@@ -161,7 +161,7 @@ public class Config
 	// Rating
 	public int m_totalCompletedWars = 0;
 	public bool m_rated = false;
-	public int m_lastRatingShowedWars = (int)int.MinValue;
+	public int m_lastRatingShowedWars = int.MinValue;
 	public int m_lastRatingShowedDate;
 
 	// Achievement

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 /// <summary>
 /// Name and value pair for one event parameter.
 /// </summary>
